@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Picks one of possibleSongs at random to play when loaded; an empty list keeps the existing clip.
+/// </summary>
+public class MusicRandomizer : MonoBehaviour
+{
+    public AudioClip[] possibleSongs;  
+    void Awake()
+    {
+        if(possibleSongs.Length >= 1)
+        {
+            // The int overload of Random.Range excludes the upper bound, so rand is always a valid
+            // index.
+            int rand = Mathf.RoundToInt(Random.Range(0, possibleSongs.Length));
+            AudioSource NSPC = GetComponent<AudioSource>();
+            NSPC.Stop();
+
+            NSPC.clip = possibleSongs[rand];
+
+            NSPC.Play();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using TMPro;
+
+public class speedrunTimer : MonoBehaviour
+{
+    TMP_Text text;
+    // Start is called before the first frame update
+    void Start()
+    {
+        text = GetComponent<TMP_Text>();
+    }
+
+    /// <summary>
+    /// Shows the time since the level loaded as minutes : seconds : hundredths; 75.37 s shows as "1
+    /// : 15 : 37".
+    /// </summary>
+    void FixedUpdate()
+    {
+        float secondsCount = Time.timeSinceLevelLoad;
+        int minuteCount = 0;
+        while (secondsCount >= 60)
+        {
+            minuteCount ++;
+            secondsCount -= 60;
+        }
+
+        int secondsCountInt = 0;
+        while (secondsCount >= 1 )
+        {
+            secondsCountInt ++;
+            secondsCount -= 1;
+        }
+
+        int tenthSeconds = 0;
+        // This field counts hundredths, despite its name, and repeated float subtraction can come
+        // out one short.
+        while (secondsCount >= 0.01f)
+        {
+            tenthSeconds ++;
+            secondsCount -= 0.01f;
+        }
+        // The numbers are not zero-padded, so 5 seconds shows as "5" and not "05".
+        text.text = minuteCount.ToString() + " : " + secondsCountInt.ToString() + " : " + tenthSeconds.ToString();
+    }
+}
