@@ -57,7 +57,7 @@ public class powerupStateScript : MonoBehaviour
     }
 
     //sets what state the mario controller will be.
-    public void setState(int newState, bool playSound, bool doFreeze)
+    public void setState(int newState, bool playSound = true, bool doFreeze = true)
     {
         if (playSound)
         {
