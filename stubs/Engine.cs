@@ -97,6 +97,10 @@ namespace UnityEngine
                 {
                     Send(m, "FixedUpdate");
                 }
+                foreach (Rigidbody2D body in Live().SelectMany(g => g.GetComponents<Rigidbody2D>()))
+                {
+                    body.Step();
+                }
             }
             Time.deltaTime = scaled;
             foreach (MonoBehaviour m in scripts)

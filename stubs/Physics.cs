@@ -14,10 +14,20 @@ namespace UnityEngine
         public float gravityScale = 1;
         public bool simulated = true;
         public bool isKinematic;
+        private Vector2 force;
 
+        /// <summary>
+        /// The force acts at the next physics step, after FixedUpdate, for one fixed step.
+        /// </summary>
         public void AddForce(Vector2 force)
         {
+            this.force += force;
+        }
+
+        internal void Step()
+        {
             velocity += force / mass * Engine.fixedStep;
+            force = Vector2.zero;
         }
     }
 

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -23,13 +26,15 @@ class Level
     {
         Engine.Reset();
         Engine.scenes = new[] { "Title", "Level 1", "Level 2" };
-        lives = Option(optionValue.optionType.intiger, lifeCount.ToString());
-        coins = Option(optionValue.optionType.intiger, coinCount.ToString());
-        state = Option(optionValue.optionType.intiger, powerState.ToString());
+        SceneManager.LoadScene(1);
+        Engine.Frame();
+        lives = TitleScene.Option(optionValue.optionType.intiger, lifeCount.ToString());
+        coins = TitleScene.Option(optionValue.optionType.intiger, coinCount.ToString());
+        state = TitleScene.Option(optionValue.optionType.intiger, powerState.ToString());
 
         camera = Make("Main Camera", "MainCamera", 0, 0);
         camera.AddComponent<Camera>();
-        Sound(camera, 100);
+        TitleScene.Sound(camera, 100);
         ground = Terrain(0, -0.5f, 200, 1);
 
         player = Make("Player", "Player", 0, 0);
@@ -46,16 +51,16 @@ class Level
         movement.inAirSpeedLerpValue = 2.5f;
         movement.spriteRenderer = sprite;
         movement.animator = animator;
-        movement.runningAudioSource = Sound(player, 0.5f);
-        movement.jumpAudioSource = Sound(player, 0.5f);
+        movement.runningAudioSource = TitleScene.Sound(player, 0.5f);
+        movement.jumpAudioSource = TitleScene.Sound(player, 0.5f);
         power = player.AddComponent<powerupStateScript>();
         power.boxCollider = box;
-        power.powerUp = Sound(player, 1);
-        power.powerDown = Sound(player, 1);
+        power.powerUp = TitleScene.Sound(player, 1);
+        power.powerDown = TitleScene.Sound(player, 1);
         power.animatorControllersForStates = new[] { new RuntimeAnimatorController(), new RuntimeAnimatorController(), new RuntimeAnimatorController() };
         power.stateOptionValue = state;
         fireballSpawning spawning = player.AddComponent<fireballSpawning>();
-        spawning.soundEffect = Sound(player, 0.2f);
+        spawning.soundEffect = TitleScene.Sound(player, 0.2f);
         spawning.fireballVelocity = 15;
         spawning.fireballPrefab = Engine.Prefab("Fireball");
         spawning.fireballPrefab.tag = "Fireball";
@@ -66,11 +71,11 @@ class Level
         fireball.spawnOnEnemyHit = Engine.Prefab("Enemy hit");
         deathScript death = player.AddComponent<deathScript>();
         death.minY = -20;
-        death.deathSound = Sound(player, 3);
-        death.gameoverSound = Sound(player, 4);
+        death.deathSound = TitleScene.Sound(player, 3);
+        death.gameoverSound = TitleScene.Sound(player, 4);
         LifeCounter lifeCounter = player.AddComponent<LifeCounter>();
         lifeCounter.livesOptionValue = lives;
-        lifeCounter.getLifeSound = Sound(player, 1);
+        lifeCounter.getLifeSound = TitleScene.Sound(player, 1);
         lifeCounter.lifeCounter = Make("Lives", "Untagged", 0, 0);
         livesText = lifeCounter.lifeCounter.AddComponent<TMP_Text>();
         CoinCounter coinCounter = player.AddComponent<CoinCounter>();
@@ -88,18 +93,26 @@ class Level
         loading.loadDistance = 30;
         loading.unloadDistance = 40;
         Wake();
+        camera.GetComponent<AudioSource>().Play();
     }
 
-    public static optionValue Option(optionValue.optionType type, string value)
+    /// <summary>
+    /// The pause menu object with its front page and options page.
+    /// </summary>
+    public PauseMenuScript PauseMenu()
     {
-        return new optionValue { OptionType = type, value = value };
-    }
-
-    public static AudioSource Sound(GameObject g, float seconds)
-    {
-        AudioSource source = g.AddComponent<AudioSource>();
-        source.clip = new AudioClip { length = seconds };
-        return source;
+        GameObject menu = Make("PauseMenuObject", "Untagged", 0, 0);
+        PauseMenuScript pause = menu.AddComponent<PauseMenuScript>();
+        pause.openMenuSound = TitleScene.Sound(menu, 0.3f);
+        GameObject page = TitleScene.Child("Front Page", menu, 0);
+        FrontMenuScript front = page.AddComponent<FrontMenuScript>();
+        TitleScene.Sound(page, 0.1f);
+        front.leftArrow = TitleScene.Child("Left Arrow", page, 0, 20);
+        front.rightArrow = TitleScene.Child("Right Arrow", page, 0, 20);
+        front.selectables = new[] { 0, -60, -120 }.Select(y => TitleScene.Child("Item", page, y, 200)).ToArray();
+        front.byebyeSound = TitleScene.Sound(page, 1.5f);
+        pause.menuObjects = new[] { page, TitleScene.Options(menu, new AudioMixer()).gameObject };
+        return pause;
     }
 
     /// <summary>
