@@ -116,6 +116,53 @@ class Level
     }
 
     /// <summary>
+    /// An enemy with its body, sprite, animator and collider; its children are its triggers.
+    /// </summary>
+    public GameObject Enemy(string name, float x, float y)
+    {
+        GameObject g = Make(name, "Enemy", x, y);
+        g.AddComponent<Rigidbody2D>();
+        g.AddComponent<Animator>();
+        g.AddComponent<SpriteRenderer>();
+        g.AddComponent<BoxCollider2D>();
+        return g;
+    }
+
+    public goombaScript Goomba(float x, float y)
+    {
+        GameObject g = Enemy("Goomba", x, y);
+        goombaScript goomba = g.AddComponent<goombaScript>();
+        goomba.sound = TitleScene.Sound(g, 0.5f);
+        Trigger<damageZoneScript>("Damage", g);
+        Trigger<stompScript>("Stomp", g);
+        return goomba;
+    }
+
+    /// <summary>
+    /// A shell enemy whose children are its damage zone, its stomp trigger and its kick trigger,
+    /// the last off until it is in its shell.
+    /// </summary>
+    public KoopaScript Koopa(float x, float y)
+    {
+        GameObject g = Enemy("Koopa", x, y);
+        KoopaScript koopa = g.AddComponent<KoopaScript>();
+        koopa.bumpSound = TitleScene.Sound(g, 0.2f);
+        koopa.stompSound = TitleScene.Sound(g, 0.2f);
+        koopa.kickSound = TitleScene.Sound(g, 0.2f);
+        Trigger<damageZoneScript>("Damage", g);
+        Trigger<stompScript>("Stomp", g);
+        Trigger<KickScript>("Kick", g).gameObject.SetActive(false);
+        return koopa;
+    }
+
+    public T Trigger<T>(string name, GameObject parent) where T : MonoBehaviour
+    {
+        GameObject g = Make(name, "Untagged", parent.transform.position.x, parent.transform.position.y, parent);
+        g.AddComponent<BoxCollider2D>().isTrigger = true;
+        return g.AddComponent<T>();
+    }
+
+    /// <summary>
     /// A new object at x, y; a root one sleeps until Wake, as a scene's objects wait for their
     /// fields before Awake.
     /// </summary>
