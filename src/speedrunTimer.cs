@@ -31,14 +31,9 @@ public class speedrunTimer : MonoBehaviour
             secondsCount -= 1;
         }
 
-        int tenthSeconds = 0;
-        // This field counts hundredths, despite its name, and repeated float subtraction can come
-        // out one short.
-        while (secondsCount >= 0.01f)
-        {
-            tenthSeconds ++;
-            secondsCount -= 0.01f;
-        }
+        // This field counts hundredths, despite its name; rounding keeps a time stored a little
+        // under its hundredth, such as 0.29 s, at its own value.
+        int tenthSeconds = Mathf.Min(Mathf.RoundToInt(secondsCount * 100), 99);
         // The numbers are not zero-padded, so 5 seconds shows as "5" and not "05".
         text.text = minuteCount.ToString() + " : " + secondsCountInt.ToString() + " : " + tenthSeconds.ToString();
     }

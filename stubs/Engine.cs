@@ -41,6 +41,7 @@ namespace UnityEngine
             heldBefore.Clear();
             sceneToLoad = null;
             clock = audioClock = 0;
+            frameTime = fixedStep;
             Time.timeScale = 1;
             Time.timeSinceLevelLoad = 0;
             Screen.fullScreen = false;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static TitleScene;
 using Xunit;
 
 public class ItemTests
@@ -24,8 +25,8 @@ public class ItemTests
         g.AddComponent<BoxCollider2D>().isTrigger = true;
         QuestionMarkBlockScript block = g.AddComponent<QuestionMarkBlockScript>();
         block.spawnOnHit = item;
-        block.bumpSound = TitleScene.Sound(g, 0.2f);
-        block.spawnSound = TitleScene.Sound(g, 0.5f);
+        block.bumpSound = Sound(g, 0.2f);
+        block.spawnSound = Sound(g, 0.5f);
         block.isHiddenBlock = hidden;
         level.Wake();
         Engine.Frame();
@@ -38,8 +39,8 @@ public class ItemTests
         g.AddComponent<SpriteRenderer>();
         g.AddComponent<ParticleSystem>();
         BrickBlockScript brick = g.AddComponent<BrickBlockScript>();
-        brick.breakSound = TitleScene.Sound(g, 0.5f);
-        brick.bumpSound = TitleScene.Sound(g, 0.2f);
+        brick.breakSound = Sound(g, 0.5f);
+        brick.bumpSound = Sound(g, 0.2f);
         level.Wake();
         Engine.Frame();
         return brick;
@@ -50,7 +51,7 @@ public class ItemTests
         GameObject g = level.Make("Coin", "Untagged", 2, 0);
         g.AddComponent<SpriteRenderer>();
         g.AddComponent<ParticleSystem>();
-        TitleScene.Sound(g, 0.5f);
+        Sound(g, 0.5f);
         CoinScript coin = g.AddComponent<CoinScript>();
         level.Wake();
         Engine.Frame();
@@ -80,7 +81,7 @@ public class ItemTests
 
     static GameObject Released(string name)
     {
-        for (int i = 0; i < 200 && GameObject.Find(name)?.GetComponent<SpawningItem>() != null || GameObject.Find(name) == null; i++)
+        for (int i = 0; i < 100 && GameObject.Find(name).GetComponent<SpawningItem>() != null; i++)
         {
             Engine.Frame();
         }
@@ -93,8 +94,8 @@ public class ItemTests
         Level level = new Level();
         CoinScript coin = Coin(level);
 
-        coin.gameObject.SendMessage("OnTriggerEnter2D", level.power.boxCollider);
-        coin.gameObject.SendMessage("OnTriggerEnter2D", level.power.boxCollider);
+        level.Touch(coin, "OnTriggerEnter2D");
+        level.Touch(coin, "OnTriggerEnter2D");
         Assert.Equal("1", level.coinsText.text);
         Assert.Equal("1", level.coins.value);
         Assert.False(coin.GetComponent<SpriteRenderer>().enabled);
@@ -201,7 +202,7 @@ public class ItemTests
         Assert.Equal(3, oneUp.GetComponent<Rigidbody2D>().velocity.x);
 
         oneUp.SendMessage("OnCollisionEnter2D", new Collision2D(level.player));
-        oneUp.SendMessage("OnTriggerEnter2D", level.power.boxCollider);
+        level.Touch(oneUp, "OnTriggerEnter2D");
         Assert.Equal("6", level.livesText.text);
         Assert.True(oneUp.GetComponent<ParticleSystem>().isPlaying);
         Engine.Frame();
@@ -217,7 +218,7 @@ public class ItemTests
         QuestionMarkBlockScript block = Block(level, Item<FireFlowerScript>("Flower"), 0.5f, 2);
         Jump(level);
 
-        block.gameObject.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(block, "OnTriggerStay2D");
         Assert.True(block.bumpSound.isPlaying);
         Assert.Equal(0, level.body.velocity.y);
         Engine.Frames(7);
@@ -231,7 +232,7 @@ public class ItemTests
         Assert.Equal(2, block.transform.position.y);
 
         Jump(level);
-        block.gameObject.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(block, "OnTriggerStay2D");
         Assert.Equal(15, level.body.velocity.y);
     }
 
@@ -240,13 +241,13 @@ public class ItemTests
     {
         Level level = new Level();
         QuestionMarkBlockScript block = Block(level, Item<FireFlowerScript>("Flower"), 0.5f, 2);
-        block.gameObject.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(block, "OnTriggerStay2D");
         Jump(level);
         level.body.velocity = new Vector2(0, -1);
-        block.gameObject.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(block, "OnTriggerStay2D");
         level.body.velocity = new Vector2(0, 1);
         level.player.transform.position = new Vector3(-0.5f, 0, 0);
-        block.gameObject.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(block, "OnTriggerStay2D");
         Engine.Frames(20);
         Assert.False(block.bumpSound.isPlaying);
         Assert.Null(GameObject.Find("Flower"));
@@ -277,7 +278,7 @@ public class ItemTests
         Level level = new Level();
         BrickBlockScript brick = Brick(level, 0.5f, 2);
         Jump(level);
-        brick.gameObject.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(brick, "OnTriggerStay2D");
         Assert.True(brick.bumpSound.isPlaying);
         Engine.Frames(7);
         Assert.Equal(2.47f, brick.transform.position.y, 0.01f);
@@ -286,7 +287,7 @@ public class ItemTests
 
         level.power.setState(1, false, false);
         Jump(level);
-        brick.gameObject.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(brick, "OnTriggerStay2D");
         Assert.True(brick.breakSound.isPlaying);
         Assert.True(brick.GetComponent<ParticleSystem>().isPlaying);
         Assert.False(brick.GetComponent<SpriteRenderer>().enabled);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using static TitleScene;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 
@@ -28,14 +29,16 @@ class Level
         Engine.scenes = new[] { "Title", "Level 1", "Level 2" };
         SceneManager.LoadScene(1);
         Engine.Frame();
-        lives = TitleScene.Option(optionValue.optionType.intiger, lifeCount.ToString());
-        coins = TitleScene.Option(optionValue.optionType.intiger, coinCount.ToString());
-        state = TitleScene.Option(optionValue.optionType.intiger, powerState.ToString());
+        lives = Option(optionValue.optionType.intiger, lifeCount.ToString());
+        coins = Option(optionValue.optionType.intiger, coinCount.ToString());
+        state = Option(optionValue.optionType.intiger, powerState.ToString());
 
         camera = Make("Main Camera", "MainCamera", 0, 0);
         camera.AddComponent<Camera>();
-        TitleScene.Sound(camera, 100);
-        ground = Terrain(0, -0.5f, 200, 1);
+        Sound(camera, 100);
+        ground = Make("Terrain", "Untagged", 0, -0.5f);
+        ground.layer = 8;
+        ground.AddComponent<BoxCollider2D>().size = new Vector2(200, 1);
 
         player = Make("Player", "Player", 0, 0);
         body = player.AddComponent<Rigidbody2D>();
@@ -51,16 +54,16 @@ class Level
         movement.inAirSpeedLerpValue = 2.5f;
         movement.spriteRenderer = sprite;
         movement.animator = animator;
-        movement.runningAudioSource = TitleScene.Sound(player, 0.5f);
-        movement.jumpAudioSource = TitleScene.Sound(player, 0.5f);
+        movement.runningAudioSource = Sound(player, 0.5f);
+        movement.jumpAudioSource = Sound(player, 0.5f);
         power = player.AddComponent<powerupStateScript>();
         power.boxCollider = box;
-        power.powerUp = TitleScene.Sound(player, 1);
-        power.powerDown = TitleScene.Sound(player, 1);
+        power.powerUp = Sound(player, 1);
+        power.powerDown = Sound(player, 1);
         power.animatorControllersForStates = new[] { new RuntimeAnimatorController(), new RuntimeAnimatorController(), new RuntimeAnimatorController() };
         power.stateOptionValue = state;
         fireballSpawning spawning = player.AddComponent<fireballSpawning>();
-        spawning.soundEffect = TitleScene.Sound(player, 0.2f);
+        spawning.soundEffect = Sound(player, 0.2f);
         spawning.fireballVelocity = 15;
         spawning.fireballPrefab = Engine.Prefab("Fireball");
         spawning.fireballPrefab.tag = "Fireball";
@@ -71,11 +74,11 @@ class Level
         fireball.spawnOnEnemyHit = Engine.Prefab("Enemy hit");
         deathScript death = player.AddComponent<deathScript>();
         death.minY = -20;
-        death.deathSound = TitleScene.Sound(player, 3);
-        death.gameoverSound = TitleScene.Sound(player, 4);
+        death.deathSound = Sound(player, 3);
+        death.gameoverSound = Sound(player, 4);
         LifeCounter lifeCounter = player.AddComponent<LifeCounter>();
         lifeCounter.livesOptionValue = lives;
-        lifeCounter.getLifeSound = TitleScene.Sound(player, 1);
+        lifeCounter.getLifeSound = Sound(player, 1);
         lifeCounter.lifeCounter = Make("Lives", "Untagged", 0, 0);
         livesText = lifeCounter.lifeCounter.AddComponent<TMP_Text>();
         CoinCounter coinCounter = player.AddComponent<CoinCounter>();
@@ -96,28 +99,22 @@ class Level
         camera.GetComponent<AudioSource>().Play();
     }
 
-    /// <summary>
-    /// The pause menu object with its front page and options page.
-    /// </summary>
     public PauseMenuScript PauseMenu()
     {
         GameObject menu = Make("PauseMenuObject", "Untagged", 0, 0);
         PauseMenuScript pause = menu.AddComponent<PauseMenuScript>();
-        pause.openMenuSound = TitleScene.Sound(menu, 0.3f);
-        GameObject page = TitleScene.Child("Front Page", menu, 0);
+        pause.openMenuSound = Sound(menu, 0.3f);
+        GameObject page = Child("Front Page", menu, 0);
         FrontMenuScript front = page.AddComponent<FrontMenuScript>();
-        TitleScene.Sound(page, 0.1f);
-        front.leftArrow = TitleScene.Child("Left Arrow", page, 0, 20);
-        front.rightArrow = TitleScene.Child("Right Arrow", page, 0, 20);
-        front.selectables = new[] { 0, -60, -120 }.Select(y => TitleScene.Child("Item", page, y, 200)).ToArray();
-        front.byebyeSound = TitleScene.Sound(page, 1.5f);
-        pause.menuObjects = new[] { page, TitleScene.Options(menu, new AudioMixer()).gameObject };
+        Sound(page, 0.1f);
+        front.leftArrow = Child("Left Arrow", page, 0, 20);
+        front.rightArrow = Child("Right Arrow", page, 0, 20);
+        front.selectables = new[] { 0, -60, -120 }.Select(y => Child("Item", page, y, 200)).ToArray();
+        front.byebyeSound = Sound(page, 1.5f);
+        pause.menuObjects = new[] { page, Options(menu, new AudioMixer()).gameObject };
         return pause;
     }
 
-    /// <summary>
-    /// An enemy with its body, sprite, animator and collider; its children are its triggers.
-    /// </summary>
     public GameObject Enemy(string name, float x, float y)
     {
         GameObject g = Make(name, "Enemy", x, y);
@@ -132,7 +129,7 @@ class Level
     {
         GameObject g = Enemy("Goomba", x, y);
         goombaScript goomba = g.AddComponent<goombaScript>();
-        goomba.sound = TitleScene.Sound(g, 0.5f);
+        goomba.sound = Sound(g, 0.5f);
         Trigger<damageZoneScript>("Damage", g);
         Trigger<stompScript>("Stomp", g);
         return goomba;
@@ -146,9 +143,9 @@ class Level
     {
         GameObject g = Enemy("Koopa", x, y);
         KoopaScript koopa = g.AddComponent<KoopaScript>();
-        koopa.bumpSound = TitleScene.Sound(g, 0.2f);
-        koopa.stompSound = TitleScene.Sound(g, 0.2f);
-        koopa.kickSound = TitleScene.Sound(g, 0.2f);
+        koopa.bumpSound = Sound(g, 0.2f);
+        koopa.stompSound = Sound(g, 0.2f);
+        koopa.kickSound = Sound(g, 0.2f);
         Trigger<damageZoneScript>("Damage", g);
         Trigger<stompScript>("Stomp", g);
         Trigger<KickScript>("Kick", g).gameObject.SetActive(false);
@@ -182,14 +179,6 @@ class Level
         return g;
     }
 
-    public GameObject Terrain(float x, float y, float width, float height)
-    {
-        GameObject g = Make("Terrain", "Untagged", x, y);
-        g.layer = 8;
-        g.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
-        return g;
-    }
-
     public void Wake()
     {
         foreach (GameObject g in asleep)
@@ -197,6 +186,11 @@ class Level
             g.SetActive(true);
         }
         asleep.Clear();
+    }
+
+    public void Touch(Object target, string message)
+    {
+        (target as GameObject ?? ((Component)target).gameObject).SendMessage(message, power.boxCollider);
     }
 
     public static Collision2D Hit(GameObject other, float x, float y)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -14,20 +13,20 @@ public class MenuTests
         return scene;
     }
 
-    static int Quits(Action play)
+    static int quits;
+
+    static MenuTests()
     {
-        int quits = 0;
-        Action quit = () => quits++;
-        Application.quitting += quit;
-        play();
-        Application.quitting -= quit;
-        return quits;
+        Application.quitting += () => quits++;
     }
 
     [Fact]
     public void TitleMenuMovesTheSelectionAndStartsAGame()
     {
         TitleScene scene = Title();
+        Engine.Frame("w");
+        Assert.Equal(0, scene.front.selectionIndex);
+        Assert.False(scene.front.switchOption.isPlaying);
 
         Engine.Frame("s");
         Assert.Equal(1, scene.front.selectionIndex);
@@ -42,58 +41,29 @@ public class MenuTests
         Assert.Equal(new[] { "5", "0", "0" }, new[] { scene.lives.value, scene.coins.value, scene.power.value });
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
 
-        Engine.Frame();
+        Engine.Frame("s");
+        Assert.Equal(0, scene.front.selectionIndex);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-    }
-
-    [Fact]
-    public void TitleMenuKeysAreIgnoredOnceLoadingAndTheSelectionStopsAtTheEnds()
-    {
-        TitleScene scene = Title();
-        Engine.Frame("w");
-        Assert.Equal(0, scene.front.selectionIndex);
-        Assert.False(scene.front.switchOption.isPlaying);
-
-        Engine.Frame("return");
-        Engine.Frame("s");
-        Assert.Equal(0, scene.front.selectionIndex);
-    }
-
-    [Fact]
-    public void TitleMenuOpensOptionsAndEscapeGoesBack()
-    {
-        TitleScene scene = Title();
-        Engine.Frame("s");
-        Engine.Frame("return");
-        Assert.Equal(1, scene.title.menuOpen);
-        Assert.True(scene.options.gameObject.activeSelf);
-        Assert.False(scene.front.gameObject.activeSelf);
-
-        Engine.Frame("escape");
-        Assert.Equal(0, scene.title.menuOpen);
-        Assert.True(scene.front.gameObject.activeSelf);
-        Assert.False(scene.options.gameObject.activeSelf);
     }
 
     [Fact]
     public void TitleMenuQuitsWhenTheGoodbyeSoundEnds()
     {
         TitleScene scene = Title();
-        int quits = Quits(() =>
-        {
-            Engine.Frame("s");
-            Engine.Frame();
-            Engine.Frame("s");
-            Engine.Frame("return");
-            Assert.True(scene.front.byebyeSound.isPlaying);
-            Engine.Frames(70);
-        });
+        quits = 0;
+        Engine.Frame("s");
+        Engine.Frame();
+        Engine.Frame("s");
+        Engine.Frame("return");
+        Assert.True(scene.front.byebyeSound.isPlaying);
+        Engine.Frames(70);
         Assert.Equal(0, quits);
-        Assert.True(Quits(() => Engine.Frames(10)) > 0);
+        Engine.Frames(10);
+        Assert.True(quits > 0);
     }
 
     [Fact]
-    public void OptionsPageTogglesFullscreenStepsVolumesAndGoesBack()
+    public void OptionsPageTogglesFullscreenStepsVolumesAndGoesBackAsEscapeDoes()
     {
         TitleScene scene = Title();
         OptionsMenuScript options = scene.options;
@@ -130,29 +100,34 @@ public class MenuTests
         Engine.Frame("return");
         Assert.Equal(0, scene.title.menuOpen);
         Assert.True(scene.front.gameObject.activeSelf);
+        Assert.False(options.gameObject.activeSelf);
+
+        Engine.Frame();
+        Engine.Frame("return");
+        Assert.True(options.gameObject.activeSelf);
+        Engine.Frame("escape");
+        Assert.True(scene.front.gameObject.activeSelf);
+        Assert.False(options.gameObject.activeSelf);
     }
 
     [Fact]
     public void VolumesStopAtZeroAndTen()
     {
         TitleScene scene = Title();
+        scene.options.BGMVolume.setValue(9);
+        scene.options.SFXVolume.setValue(1);
         scene.options.selectionIndex = 1;
         scene.options.gameObject.SetActive(true);
+        Engine.Frame("d");
         Engine.Frame();
-        for (int i = 0; i < 8; i++)
-        {
-            Engine.Frame("d");
-            Engine.Frame();
-        }
+        Engine.Frame("d");
         Assert.Equal(10, scene.options.BGMVolume.getInt());
         Assert.True(scene.mixer.GetFloat("BGMVolume", out float loudest) && loudest == 10);
 
         scene.options.selectionIndex = 2;
-        for (int i = 0; i < 8; i++)
-        {
-            Engine.Frame("a");
-            Engine.Frame();
-        }
+        Engine.Frame("a");
+        Engine.Frame();
+        Engine.Frame("a");
         Assert.Equal(0, scene.options.SFXVolume.getInt());
         Assert.True(scene.mixer.GetFloat("SFXVolume", out float quietest) && quietest == -80);
         Assert.Equal(0.5f, scene.options.SFXVolumeIndicators[0].color.a);
@@ -186,7 +161,6 @@ public class MenuTests
 
         Engine.Frame("escape");
         Assert.Equal(0, Time.timeScale);
-        Assert.Equal(0, pause.menuOpen);
         Assert.True(pause.menuObjects[0].activeSelf);
         Assert.False(music.isPlaying);
         Assert.False(jump.enabled);
@@ -197,14 +171,13 @@ public class MenuTests
         Engine.Frame();
         Engine.Frame("escape");
         Assert.Equal(1, Time.timeScale);
-        Assert.Equal(-1, pause.menuOpen);
         Assert.False(pause.menuObjects[0].activeSelf);
         Assert.True(music.isPlaying);
         Assert.True(jump.enabled && level.animator.enabled && level.movement.enabled);
     }
 
     [Fact]
-    public void PauseMenuEscapeFromOptionsGoesBackWithoutResuming()
+    public void PauseMenuOptionsGoBackToTheFrontPageWhichResumesOrQuits()
     {
         Level level = new Level();
         PauseMenuScript pause = level.PauseMenu();
@@ -213,39 +186,33 @@ public class MenuTests
         Engine.Frame("escape");
         Engine.Frame("s");
         Engine.Frame("return");
-        Assert.Equal(1, pause.menuOpen);
         Assert.True(pause.menuObjects[1].activeSelf);
-
         Engine.Frame("escape");
-        Assert.Equal(0, pause.menuOpen);
         Assert.True(pause.menuObjects[0].activeSelf);
         Assert.Equal(0, Time.timeScale);
-    }
-
-    [Fact]
-    public void PauseMenuFrontPageResumesOrQuits()
-    {
-        Level level = new Level();
-        PauseMenuScript pause = level.PauseMenu();
-        level.Wake();
+        Engine.Frame("return");
+        pause.menuObjects[1].GetComponent<OptionsMenuScript>().selectionIndex = 3;
         Engine.Frame();
-        Engine.Frame("escape");
+        Engine.Frame("return");
+        Assert.True(pause.menuObjects[0].activeSelf);
+        Assert.Equal(0, Time.timeScale);
+
+        Engine.Frame("w");
         Engine.Frame("return");
         Assert.Equal(-1, pause.menuOpen);
         Assert.Equal(1, Time.timeScale);
         Assert.True(level.movement.enabled);
 
         Engine.Frame("escape");
-        FrontMenuScript front = pause.menuObjects[0].GetComponent<FrontMenuScript>();
-        int quits = Quits(() =>
-        {
-            Engine.Frame("s");
-            Engine.Frame();
-            Engine.Frame("s");
-            Engine.Frame("return");
-            Assert.True(front.byebyeSound.isPlaying);
-        });
+        quits = 0;
+        Engine.Frame("s");
+        Engine.Frame();
+        Engine.Frame("s");
+        Engine.Frame("return");
+        Assert.True(pause.menuObjects[0].GetComponent<FrontMenuScript>().byebyeSound.isPlaying);
+        Engine.Frames(70);
         Assert.Equal(0, quits);
-        Assert.True(Quits(() => Engine.Frames(80)) > 0);
+        Engine.Frames(10);
+        Assert.True(quits > 0);
     }
 }

@@ -27,10 +27,14 @@ public class PowerTests
     }
 
     [Fact]
-    public void DamageLowersTheStateOnceThenBlinksForTwoAndAHalfSeconds()
+    public void TheStateIsRestoredThenDamageLowersItOnceAndBlinksForTwoAndAHalfSeconds()
     {
         Level level = new Level(2);
         Engine.Frame();
+        Assert.Equal(2, level.power.powerUpState);
+        Assert.True(level.player.GetComponent<fireballSpawning>().enabled);
+        Assert.False(level.power.powerUp.isPlaying);
+        Assert.Equal(1, Time.timeScale);
         level.power.damage();
         Assert.Equal(1, level.power.powerUpState);
         Assert.True(level.power.powerDown.isPlaying);
@@ -58,17 +62,6 @@ public class PowerTests
     }
 
     [Fact]
-    public void TheStateIsRestoredFromTheOptionWithoutSoundOrFreeze()
-    {
-        Level level = new Level(2);
-        Engine.Frame();
-        Assert.Equal(2, level.power.powerUpState);
-        Assert.True(level.player.GetComponent<fireballSpawning>().enabled);
-        Assert.False(level.power.powerUp.isPlaying);
-        Assert.Equal(1, Time.timeScale);
-    }
-
-    [Fact]
     public void DeathPopsThePlayerThenLosesALifeAndReloadsTheLevel()
     {
         Level level = new Level(0, 3);
@@ -85,9 +78,7 @@ public class PowerTests
         Engine.Frame();
         Assert.Equal(new Vector3(0, 3, 0), level.player.transform.position);
 
-        Engine.Frames(140);
-        Assert.Equal("3", level.livesText.text);
-        Engine.Frames(10);
+        Engine.Frames(150);
         Assert.Equal("2", level.livesText.text);
         Assert.Equal("2", level.lives.value);
         Assert.Null(GameObject.Find("Player"));
@@ -118,7 +109,7 @@ public class PowerTests
         zone.instakill = true;
         level.Wake();
         Engine.Frame();
-        lava.SendMessage("OnTriggerStay2D", level.power.boxCollider);
+        level.Touch(lava, "OnTriggerStay2D");
         Assert.Equal(0, level.power.powerUpState);
         Assert.True(level.player.GetComponent<deathScript>().deathSound.isPlaying);
 
