@@ -20,8 +20,6 @@ namespace UnityEngine
     public enum FullScreenMode
     {
         ExclusiveFullScreen,
-        FullScreenWindow,
-        MaximizedWindow,
         Windowed
     }
 

@@ -83,6 +83,8 @@ namespace UnityEngine
             audioClock += frameTime;
 
             List<MonoBehaviour> scripts = Live().SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+            // Coroutines started during this frame go on from the next.
+            List<(MonoBehaviour owner, IEnumerator routine)> running = coroutines.ToList();
             foreach (MonoBehaviour m in scripts.Where(m => !m.started))
             {
                 if (m.live)
@@ -108,7 +110,7 @@ namespace UnityEngine
             {
                 Send(m, "Update");
             }
-            foreach ((MonoBehaviour owner, IEnumerator routine) c in coroutines.ToList())
+            foreach ((MonoBehaviour owner, IEnumerator routine) c in running)
             {
                 if (!c.owner.live || !c.routine.MoveNext())
                 {

@@ -54,10 +54,6 @@ namespace UnityEngine
         internal bool prefab;
         private bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// The object is in the scene at once; typeof(RectTransform) among the types gives it the
         /// transform of a UI object.
