@@ -94,7 +94,7 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            RaycastHit2D nearest = new RaycastHit2D { distance = float.PositiveInfinity };
+            RaycastHit2D nearest = new RaycastHit2D();
             Vector2 d = direction / direction.magnitude;
             foreach (GameObject g in Engine.Live().Where(g => (layerMask & (1 << g.layer)) != 0))
             {
@@ -106,13 +106,13 @@ namespace UnityEngine
                     float near = Enter(origin.x, d.x, centre.x, half.x, out float farX);
                     float nearY = Enter(origin.y, d.y, centre.y, half.y, out float farY);
                     near = Math.Max(Math.Max(near, nearY), 0);
-                    if (near <= Math.Min(farX, farY) && near <= distance && near < nearest.distance)
+                    if (near <= Math.Min(farX, farY) && near <= distance && (nearest.collider == null || near < nearest.distance))
                     {
                         nearest = new RaycastHit2D { collider = box, distance = near };
                     }
                 }
             }
-            return nearest.collider == null ? new RaycastHit2D() : nearest;
+            return nearest;
         }
 
         /// <summary>
