@@ -51,12 +51,12 @@ public class EndBoxScript : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        // Only the player's first touch ends the level; enemies, shells and later touches pass.
+        if (collected || !collision.tag.Equals("Player")) return;
         PMO.SetActive(false);
 
         Freezer.unfreeze();
         gameObject.layer = 12;
-        // Sound plays only on the first player touch; the state changes below still run for every
-        // trigger.
         if (!collected && collision.tag.Equals("Player")) AS.Play();
         collected = true;
         collision.gameObject.GetComponent<playerMovement>().controlable = false;

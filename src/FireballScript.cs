@@ -58,7 +58,7 @@ public class FireballScript : MonoBehaviour
         }
         else if (collision.gameObject.tag.Equals("Enemy"))
         {
-            Instantiate(spawnOnEnemyHit);
+            Instantiate(spawnOnEnemyHit, transform.position, spawnOnEnemyHit.transform.rotation);
             Destroy(gameObject);
         }
     }

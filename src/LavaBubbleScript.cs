@@ -43,7 +43,9 @@ public class LavaBubbleScript : MonoBehaviour
          //This section of lava is lower than the platform below
          // So we just reset the position and velocity of the rigidbody every
          // few seconds
-        if (transform.position.y <= lavaLevel)
+        // A bubble just launched is still at lava level until the next physics step, so only a
+        // falling or resting one is held there.
+        if (transform.position.y <= lavaLevel && RB.velocity.y <= 0)
         {
             t += Time.deltaTime;
             // Physics is turned off while waiting so the bubble stays at lava level.

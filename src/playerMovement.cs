@@ -123,7 +123,8 @@ public class playerMovement : MonoBehaviour
             {
                 if (suckDown)
                 {
-                    RB.AddForce(new Vector2(0, -35));
+                    // Scaled by the frame's share of a physics step, as forces add up until the step.
+                    RB.AddForce(new Vector2(0, -35 * Time.deltaTime / Time.fixedDeltaTime));
                 }
             }
 
@@ -179,6 +180,8 @@ public class playerMovement : MonoBehaviour
             {
                 nextXVel = walkSpeed;
                 isCrouching = false;
+                animator.SetBool("isCrouching", false);
+                PSS.setNormalHeight();
             }
         }
 

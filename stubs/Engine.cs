@@ -178,6 +178,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1;
+        public static float fixedDeltaTime { get { return Engine.fixedStep; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }

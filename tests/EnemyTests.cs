@@ -184,6 +184,7 @@ public class EnemyTests
             Engine.Frame();
         }
         Assert.InRange(frames, 50, 51);
+        Engine.Frame();
         Assert.True(body.simulated);
         Assert.Equal(Mathf.Sqrt(2 * 9.81f * 4.5f), body.velocity.y, 0.001f);
     }

@@ -37,7 +37,7 @@ public class LevelTests
 
         fireballs[0].SendMessage("OnCollisionEnter2D", new Collision2D(level.Goomba(5, 0).gameObject));
         Engine.Frame();
-        Assert.NotNull(GameObject.Find("Enemy hit"));
+        Assert.Equal(0.625f, GameObject.Find("Enemy hit").transform.position.y);
         Assert.Equal(0, level.player.GetComponent<fireballSpawning>().activeFireballs);
     }
 
@@ -56,6 +56,7 @@ public class LevelTests
         Engine.Frame();
         Random.InitState(0);
 
+        goal.SendMessage("OnTriggerEnter2D", goomba.GetComponent<BoxCollider2D>());
         level.Touch(goal, "OnTriggerEnter2D");
         Assert.Null(GameObject.Find("PauseMenuObject"));
         Assert.True(sound.isPlaying);
@@ -111,8 +112,6 @@ public class LevelTests
         Engine.Reset();
         GameObject hud = new GameObject("HUD");
         hud.SetActive(false);
-        TMP_Text text = hud.AddComponent<TMP_Text>();
-        hud.AddComponent<speedrunTimer>();
         hud.AddComponent<Image>();
         hud.AddComponent<FadeIn>();
         AudioSource music = Sound(hud, 1);
@@ -131,7 +130,7 @@ public class LevelTests
 
         Engine.Reset();
         hud = new GameObject("HUD");
-        text = hud.AddComponent<TMP_Text>();
+        TMP_Text text = hud.AddComponent<TMP_Text>();
         hud.AddComponent<speedrunTimer>();
         hud.AddComponent<DestroyAfter>().destroyAfter = 61;
         Engine.frameTime = 61.25f;
