@@ -57,7 +57,7 @@ public class EndBoxScript : MonoBehaviour
 
         Freezer.unfreeze();
         gameObject.layer = 12;
-        if (!collected && collision.tag.Equals("Player")) AS.Play();
+        AS.Play();
         collected = true;
         collision.gameObject.GetComponent<playerMovement>().controlable = false;
         collision.gameObject.GetComponent<playerMovement>().isCrouching = false;
