@@ -36,7 +36,7 @@ public class FrontMenuScript : MonoBehaviour
         }
         // The index before any key is kept so the switch sound plays only when the selection
         // really moved, and not when it was already at either end.
-        int temp = selectionIndex;
+        int previousIndex = selectionIndex;
         if (Input.GetKeyDown("w")){
             selectionIndex -= 1;
             selectionIndex = Mathf.Clamp(selectionIndex, 0, selectables.Length-1);
@@ -46,7 +46,7 @@ public class FrontMenuScript : MonoBehaviour
             selectionIndex = Mathf.Clamp(selectionIndex, 0, selectables.Length-1);
             updateArrows();
         }
-        if (temp != selectionIndex){
+        if (previousIndex != selectionIndex){
             switchOption.Play();
         }
         if (Input.GetKeyDown(KeyCode.Return)){
@@ -59,10 +59,10 @@ public class FrontMenuScript : MonoBehaviour
                     transform.parent.gameObject.GetComponent<PauseMenuScript>().closeMenu();
                 break;
                 case 1:
-                    PauseMenuScript thingie = transform.parent.GetComponent<PauseMenuScript>();
+                    PauseMenuScript pauseMenu = transform.parent.GetComponent<PauseMenuScript>();
                     // Index 1 of the parent's menuObjects must be the options page.
-                    thingie.menuOpen = 1;
-                    thingie.openMenu();
+                    pauseMenu.menuOpen = 1;
+                    pauseMenu.openMenu();
                 break;
                 case 2:{
                     byebyeSound.Play();

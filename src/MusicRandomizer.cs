@@ -13,12 +13,12 @@ public class MusicRandomizer : MonoBehaviour
             // The int overload of Random.Range excludes the upper bound, so rand is always a valid
             // index.
             int rand = Mathf.RoundToInt(Random.Range(0, possibleSongs.Length));
-            AudioSource NSPC = GetComponent<AudioSource>();
-            NSPC.Stop();
+            AudioSource musicSource = GetComponent<AudioSource>();
+            musicSource.Stop();
 
-            NSPC.clip = possibleSongs[rand];
+            musicSource.clip = possibleSongs[rand];
 
-            NSPC.Play();
+            musicSource.Play();
         }
     }
 }

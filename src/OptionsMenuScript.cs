@@ -51,7 +51,7 @@ public class OptionsMenuScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int temp = selectionIndex;
+        int previousIndex = selectionIndex;
         if (Input.GetKeyDown("w")){
             selectionIndex -= 1;
             selectionIndex = Mathf.Clamp(selectionIndex, 0, selectables.Length-1);
@@ -61,7 +61,7 @@ public class OptionsMenuScript : MonoBehaviour
             selectionIndex = Mathf.Clamp(selectionIndex, 0, selectables.Length-1);
             updateArrow();
         }
-        if (temp != selectionIndex){
+        if (previousIndex != selectionIndex){
             switchOption.Play();
         }
         switch (selectionIndex){
@@ -111,14 +111,14 @@ public class OptionsMenuScript : MonoBehaviour
                     // absent is a PauseMenuScript on the same parent used, so one of the two must
                     // be there.
                     selectionIndex = 3;
-                    TitleMenuScript thingie = transform.parent.GetComponent<TitleMenuScript>();
-                    if (thingie == null){
-                        PauseMenuScript foo = transform.parent.GetComponent<PauseMenuScript>();
-                        foo.menuOpen = 0;
-                        foo.openMenu();
+                    TitleMenuScript titleMenu = transform.parent.GetComponent<TitleMenuScript>();
+                    if (titleMenu == null){
+                        PauseMenuScript pauseMenu = transform.parent.GetComponent<PauseMenuScript>();
+                        pauseMenu.menuOpen = 0;
+                        pauseMenu.openMenu();
                     } else {
-                        thingie.menuOpen = 0;
-                        thingie.openMenu();
+                        titleMenu.menuOpen = 0;
+                        titleMenu.openMenu();
                     }
                 }
             break;
@@ -126,9 +126,9 @@ public class OptionsMenuScript : MonoBehaviour
     }
 
     private void updateArrow(){
-        Vector3 temp = Arrow.transform.position;
-        temp.y = selectables[selectionIndex].transform.position.y;
-        Arrow.transform.position = temp;
+        Vector3 arrowPosition = Arrow.transform.position;
+        arrowPosition.y = selectables[selectionIndex].transform.position.y;
+        Arrow.transform.position = arrowPosition;
     }
 
     /// <summary>

@@ -58,7 +58,7 @@ public class TitleFrontMenuScript : MonoBehaviour
                     Application.Quit();
                 }
             }
-            int temp = selectionIndex;
+            int previousIndex = selectionIndex;
             if (Input.GetKeyDown("w"))
             {
                 selectionIndex -= 1;
@@ -71,7 +71,7 @@ public class TitleFrontMenuScript : MonoBehaviour
                 selectionIndex = Mathf.Clamp(selectionIndex, 0, selectables.Length - 1);
                 updateArrows();
             }
-            if (temp != selectionIndex)
+            if (previousIndex != selectionIndex)
             {
                 switchOption.Play();
             }
@@ -95,9 +95,9 @@ public class TitleFrontMenuScript : MonoBehaviour
                         shouldLoad = true;
                         break;
                     case 1:
-                        TitleMenuScript thingie = transform.parent.GetComponent<TitleMenuScript>();
-                        thingie.menuOpen = 1;
-                        thingie.openMenu();
+                        TitleMenuScript titleMenu = transform.parent.GetComponent<TitleMenuScript>();
+                        titleMenu.menuOpen = 1;
+                        titleMenu.openMenu();
                         break;
                     case 2:
                         {
