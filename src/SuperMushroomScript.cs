@@ -57,23 +57,23 @@ public class SuperMushroomScript : MonoBehaviour
     //moves towards the side where most players are.
     public void setDirection()
     {
-        int mario1 = 0;
-        int mario2 = 0;
+        int left = 0;
+        int right = 0;
 
         foreach (GameObject mario in GameObject.FindGameObjectsWithTag("Player"))
         {
             if (mario.transform.position.x < transform.position.x)
             {
-                mario1++;
+                left++;
             }
             else
             {
-                mario2++;
+                right++;
             }
         }
 
 
-        if (mario1 > mario2)
+        if (left > right)
         {
             direction = -1;
         }

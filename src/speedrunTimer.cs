@@ -31,10 +31,10 @@ public class speedrunTimer : MonoBehaviour
             secondsCount -= 1;
         }
 
-        // This field counts hundredths, despite its name; rounding keeps a time stored a little
-        // under its hundredth, such as 0.29 s, at its own value.
-        int tenthSeconds = Mathf.Min(Mathf.RoundToInt(secondsCount * 100), 99);
+        // Rounding keeps a time stored a little under its hundredth, such as 0.29 s, at its own
+        // value.
+        int hundredths = Mathf.Min(Mathf.RoundToInt(secondsCount * 100), 99);
         // The numbers are not zero-padded, so 5 seconds shows as "5" and not "05".
-        text.text = minuteCount.ToString() + " : " + secondsCountInt.ToString() + " : " + tenthSeconds.ToString();
+        text.text = minuteCount.ToString() + " : " + secondsCountInt.ToString() + " : " + hundredths.ToString();
     }
 }
