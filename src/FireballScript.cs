@@ -49,7 +49,7 @@ public class FireballScript : MonoBehaviour
                     dead = true;
                     Vector2 directionVector2 = (contactPoint - new Vector2(transform.position.x, transform.position.y));
                     // Converts the contact direction to degrees so the effect faces the wall.
-                    float wallHitSpriteAngle = (180 / Mathf.PI) * Mathf.Atan2(directionVector2.y, directionVector2.x);
+                    float wallHitSpriteAngle = Mathf.Rad2Deg * Mathf.Atan2(directionVector2.y, directionVector2.x);
                     Instantiate(spawnOnWallHit, contactPoint, Quaternion.Euler(0f, 0f, wallHitSpriteAngle));
                     Destroy(gameObject);
                     break;

@@ -12,7 +12,7 @@ public class MusicRandomizer : MonoBehaviour
         {
             // The int overload of Random.Range excludes the upper bound, so rand is always a valid
             // index.
-            int rand = Mathf.RoundToInt(Random.Range(0, possibleSongs.Length));
+            int rand = Random.Range(0, possibleSongs.Length);
             AudioSource musicSource = GetComponent<AudioSource>();
             musicSource.Stop();
 

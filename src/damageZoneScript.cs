@@ -19,10 +19,6 @@ public class damageZoneScript : MonoBehaviour
         ParentRB = GetComponentInParent<Rigidbody2D>();
         stompScript SS = transform.root.GetComponentInChildren<stompScript>();
         velocityCheckVertical = SS != null;
-        if (SS != null)
-        {
-            velocityCheckVertical = true;
-        }
     }
     private void FixedUpdate()
     {
@@ -53,7 +49,7 @@ public class damageZoneScript : MonoBehaviour
         }
         if (canHitPlayer && collision.gameObject.tag.Equals("Player"))
         {
-            if (velocityCheckVertical == true)
+            if (velocityCheckVertical)
             {
                 // A player falling faster than this small threshold is taken to be stomping and
                 // takes no damage.

@@ -63,7 +63,7 @@ public class playerMovement : MonoBehaviour
             {
                 // Casts 11 rays spread across one unit, from half a unit right to half a unit left
                 // of the player's x.
-                RaycastHit2D rayHit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y) + Vector2.left*((float)((float)i / (float)itterations)-0.5f), Vector2.down, Mathf.Infinity, terrainMask);
+                RaycastHit2D rayHit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y) + Vector2.left*((float)i / itterations - 0.5f), Vector2.down, Mathf.Infinity, terrainMask);
                 // Distance 0 means the ray starts inside terrain, that is the feet touch the
                 // ground.
                 if (rayHit.collider != null && rayHit.distance <= 0)

@@ -151,7 +151,7 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
         internal const float Deg2Rad = PI / 180;
-        internal const float Rad2Deg = 180 / PI;
+        public const float Rad2Deg = 180 / PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sign(float f) { return f >= 0 ? 1 : -1; }
